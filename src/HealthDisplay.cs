@@ -1,0 +1,22 @@
+using UnityEngine;
+using Voxelity;
+
+public class HealthDisplay : MonoBehaviour
+{
+    [SerializeField] private GameObject[] hearts;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Hooks in Start so GameManager.Instance is set up first.
+        GameManager.Instance.OnHealthChange += ChangeHealth;
+    }
+
+    private void ChangeHealth(int arg0)
+    {
+        for (int i = 0; i < hearts.Length; i++)
+        {
+            // Shows the first arg0 hearts; 0 or less hides them all.
+            hearts[i].SetActive(i < arg0);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Voxelity;
+
+public class WhoIsDisplay : MonoBehaviour
+{
+    public Image image;
+    
+    public Sprite momSprite;
+    public Sprite dadSprite;
+    
+    // Start is called before the first frame update
+    void Start()
+    {
+        GameManager.Instance.BossChangeIsMom += ChangeIsMom;
+    }
+
+    private void ChangeIsMom(bool arg0)
+    {
+        // True shows the mom sprite, false the dad sprite.
+        image.sprite = arg0 ? momSprite : dadSprite;
+    }
+}
