@@ -372,6 +372,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
+    // The scripts only import this namespace.
     public class FormerlySerializedAsAttribute : Attribute
     {
     }
