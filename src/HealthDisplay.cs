@@ -11,12 +11,12 @@ public class HealthDisplay : MonoBehaviour
         GameManager.Instance.OnHealthChange += ChangeHealth;
     }
 
-    private void ChangeHealth(int arg0)
+    private void ChangeHealth(int health)
     {
         for (int i = 0; i < hearts.Length; i++)
         {
-            // Shows the first arg0 hearts; 0 or less hides them all.
-            hearts[i].SetActive(i < arg0);
+            // Shows a heart for each point of health; 0 or less hides them all.
+            hearts[i].SetActive(i < health);
         }
     }
 }

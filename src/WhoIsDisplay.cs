@@ -15,9 +15,9 @@ public class WhoIsDisplay : MonoBehaviour
         GameManager.Instance.BossChangeIsMom += ChangeIsMom;
     }
 
-    private void ChangeIsMom(bool arg0)
+    private void ChangeIsMom(bool isMom)
     {
         // True shows the mom sprite, false the dad sprite.
-        image.sprite = arg0 ? momSprite : dadSprite;
+        image.sprite = isMom ? momSprite : dadSprite;
     }
 }
