@@ -20,8 +20,7 @@ public class Messable : Interactable
         // Registers with the manager in Awake so it counts toward tidiness.
         Singleton<GameManager>.Instance.AssignMessable(this);
 
-        var messable = GetComponents<IMessable>();
-        foreach (var childMessable in messable)
+        foreach (var childMessable in GetComponents<IMessable>())
         {
             OnMessedUp.AddListener(childMessable.OnMessed);
             OnCleanedUp.AddListener(childMessable.OnCleaned);
